@@ -241,8 +241,10 @@ namespace UnityEngine {
 				Vector3 to = o.transform.position - origin;
 				float along = to.x * d.x + to.y * d.y + to.z * d.z;
 				float miss = to.magnitude * to.magnitude - along * along;
-				if(c && along >= 0 && miss <= 0.25f && along - (float)Math.Sqrt(0.25f - miss) <= nearest){
-					nearest = along - (float)Math.Sqrt(0.25f - miss);
+				if(!c || along < 0 || miss > 0.25f) continue;
+				float hit = along - (float)Math.Sqrt(0.25f - miss);
+				if(hit <= nearest){
+					nearest = hit;
 					hitInfo.collider = c;
 				}
 			}
