@@ -166,7 +166,7 @@ public class ButtonController : MonoBehaviour {
             if (ButtonName == "Play"){
 
                 Click();
-                Application.LoadLevel("levelSelection");
+                Application.LoadLevel("LevelSelection");
 
             }
             else if (ButtonName == "Rate"){

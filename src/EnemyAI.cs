@@ -53,6 +53,7 @@ public class EnemyAI : MonoBehaviour {
 	void Update () {
 		
 		CheckTriggers();
+		RayCasting();
 		
 	}
 	

@@ -207,6 +207,15 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip lastPlayed;
 		public float lastVolume;
+		public bool isPlaying { get; private set; }
+
+		public void Play(){
+			isPlaying = true;
+		}
+
+		public void Stop(){
+			isPlaying = false;
+		}
 
 		public void PlayOneShot(AudioClip clip, float volume = 1f){
 			lastPlayed = clip;
