@@ -49,6 +49,7 @@ public class JobTests {
 		ButtonController menu = Make<ButtonController>("Canvas");
 		menu.btnMusic = Make<Toggle>("Music");
 		menu.btnSound = Make<Toggle>("Sound");
+		Make<MainMenuMusic>("MainMenuMusic");
 	}
 
 	static void LevelSelection(){
@@ -57,6 +58,69 @@ public class JobTests {
 			button.AddComponent<Button>();
 			button.AddComponent<ButtonController>();
 		}
+	}
+
+	static void Level(){
+		new GameObject("Game Manager").AddComponent<GameManager>();
+		MenuManager menus = new GameObject("MenuManager").AddComponent<MenuManager>();
+		menus.Menus = new GameObject[6];
+		string[] panels = { "PauseMenu", "GameOver", "LevelCompleted" };
+		for(int i = 3; i < 6; i++){
+			menus.Menus[i] = new GameObject(panels[i - 3]);
+			menus.Menus[i].SetActive(false);
+		}
+		Make<ButtonController>("Canvas");
+		GameObject player = new GameObject("Player");
+		player.tag = "Player";
+		player.layer = 8;
+		player.AddComponent<Collider>();
+		player.transform.position = new Vector3(100, 0, 0);
+	}
+
+	static void StartLevel(){
+		Host.Begin(Scene("MainMenu", MainMenu), Scene("Level", Level));
+		Application.LoadLevel("Level");
+		Host.Frame();
+	}
+
+	static EnemyAI Soldier(string troop){
+		EnemyAI enemy = Make<EnemyAI>(troop);
+		enemy.gameObject.AddComponent<NavMeshAgent>().stoppingDistance = 0.5f;
+		Animation animation = enemy.gameObject.AddComponent<Animation>();
+		foreach(string clip in "IDLE LookingAround_Squat Fire_standing Fire_Runing Walking MG_Looking_around_staying MG_OneHand_shooting_staying MG_Fire_run MG_Casual_walk".Split(' ')){
+			animation.AddClip(new AnimationClip(), clip);
+		}
+		enemy.Spark = new GameObject("Spark");
+		enemy.WayPoint = new GameObject("WayPoint").transform;
+		enemy.WayPoint.position = new Vector3(1, 0, 0);
+		enemy.Myself = enemy.transform;
+		enemy.Player = GameObject.Find("Player");
+		enemy.alertSound = new AudioClip();
+		return enemy;
+	}
+
+	/// <summary>
+	/// Opens the panel through the MenuManager, presses one of its buttons and checks that a scene
+	/// loaded anew with time running.
+	/// </summary>
+	static void Press(int panel, string button){
+		GameObject.Find("MenuManager").SendMessage("LoadMenu", panel);
+		GameObject canvas = GameObject.Find("Canvas");
+		canvas.GetComponent<ButtonController>().ButtonControls(button);
+		Host.Frame();
+		Assert.NotSame(canvas, GameObject.Find("Canvas"));
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	static void RestartAndMenuLoadTheirScenes(int panel){
+		Press(panel, "Restart");
+		Assert.Equal("Level", Application.loadedLevelName);
+		Press(panel, "Menu");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	static bool[] Unlocked(){
+		return new[] { "0", "1", "2", "3" }.Select(n => Find<Button>(n).interactable).ToArray();
 	}
 
 	[Fact]
@@ -77,7 +141,7 @@ public class JobTests {
 	public void LevelSelectionUnlocksButtonsBelowLevelCompletedAndLoadsTheChosenLevel(){
 		PlayerPrefs.SetInt("LevelCompleted", 3);
 		Host.Begin(Scene("LevelSelection", LevelSelection), Scene("MainMenu", MainMenu), Scene("LoadingScene 1", () => {}));
-		Assert.Equal(new[] { true, true, true, false }, new[] { "0", "1", "2", "3" }.Select(n => Find<Button>(n).interactable));
+		Assert.Equal(new[] { true, true, true, false }, Unlocked());
 
 		ButtonController level = Find<ButtonController>("2");
 		Host.keys.Add(KeyCode.Escape);
@@ -88,6 +152,136 @@ public class JobTests {
 		Host.Frame();
 		Assert.Equal(2, PlayerPrefs.GetInt("LevelNumber"));
 		Assert.Equal("LoadingScene 1", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void MainMenuTogglesShowAndSaveTheSettingsAndPlayOrStopTheMusic(){
+		PlayerPrefs.SetInt("Music", 1);
+		PlayerPrefs.SetInt("Sound", 1);
+		Host.Begin(Scene("MainMenu", MainMenu));
+		ButtonController menu = Find<ButtonController>("Canvas");
+		Assert.True(menu.btnMusic.isOn && menu.btnSound.isOn);
+
+		foreach(bool on in new[] { false, true }){
+			menu.btnMusic.isOn = menu.btnSound.isOn = on;
+			menu.ToggleMusic();
+			menu.ToggleSound();
+			Assert.Equal(on ? 1 : 0, PlayerPrefs.GetInt("Music"));
+			Assert.Equal(on ? 1 : 0, PlayerPrefs.GetInt("Sound"));
+			Assert.Equal(on, Find<AudioSource>("MainMenuMusic").isPlaying);
+		}
+	}
+
+	[Fact]
+	public void MainMenuButtonsOpenTheStorePagesQuitOnEscapeAndPlayReachesTheLevelSelection(){
+		Host.Begin(Scene("MainMenu", MainMenu), Scene("LevelSelection", LevelSelection));
+		ButtonController menu = Find<ButtonController>("Canvas");
+		menu.ButtonControls("Rate");
+		Assert.Contains("details?id=", Host.openedURL);
+		menu.ButtonControls("More");
+		Assert.Contains("search?q=", Host.openedURL);
+		Host.keys.Add(KeyCode.Escape);
+		Host.Frame();
+		Assert.True(Host.quitAsked);
+
+		Host.keys.Clear();
+		menu.ButtonControls("Play");
+		Host.Frame();
+		Assert.Equal(new[] { true, true, false, false }, Unlocked());
+	}
+
+	[Fact]
+	public void PauseStopsTimeUntilResumeAndASecondPressChangesNothing(){
+		StartLevel();
+		ButtonController canvas = Find<ButtonController>("Canvas");
+		for(int press = 0; press < 2; press++){
+			canvas.ButtonControls("btnPause");
+			Assert.True(GameObject.Find("PauseMenu") && Time.timeScale == 0);
+		}
+		canvas.ButtonControls("Resume");
+		Assert.Null(GameObject.Find("PauseMenu"));
+		Assert.Equal(1, Time.timeScale);
+		RestartAndMenuLoadTheirScenes(3);
+	}
+
+	[Fact]
+	public void NextAdvancesLevelCompletedOnlyAfterTheNewestLevelAndReloads(){
+		StartLevel();
+		// LevelNumber and LevelCompleted before Next, then after it.
+		foreach(int[] values in new[] { new[] { 1, 2, 2, 3 }, new[] { 0, 3, 1, 3 } }){
+			PlayerPrefs.SetInt("LevelNumber", values[0]);
+			PlayerPrefs.SetInt("LevelCompleted", values[1]);
+			Press(5, "Next");
+			Assert.Equal("Level", Application.loadedLevelName);
+			Assert.Equal(values[2], PlayerPrefs.GetInt("LevelNumber"));
+			Assert.Equal(values[3], PlayerPrefs.GetInt("LevelCompleted"));
+		}
+		RestartAndMenuLoadTheirScenes(5);
+	}
+
+	[Fact]
+	public void EnemyFireRunsTheHealthOutAndOpensGameOver(){
+		StartLevel();
+		EnemyAI enemy = Soldier("Marine_Troop_Rifle");
+		Find<GameManager>("Game Manager").health = 0.5f;
+		enemy.gameObject.SendMessage("OnTriggerEnter", GameObject.Find("Player").GetComponent<Collider>());
+		Host.Frames(5);
+		Assert.Null(GameObject.Find("GameOver"));
+		Host.Frame();
+		Assert.NotNull(GameObject.Find("GameOver"));
+		RestartAndMenuLoadTheirScenes(4);
+	}
+
+	[Theory]
+	[InlineData("Marine_Troop_Rifle", "Walking", "IDLE", "Fire_Runing", "Fire_standing")]
+	[InlineData("Marine_Troop_Gun", "MG_Casual_walk", "MG_Looking_around_staying", "MG_Fire_run", "MG_OneHand_shooting_staying")]
+	public void EnemySoldierPatrolsHearsChasesAndFires(string troop, string walk, string idle, string run, string fire){
+		PlayerPrefs.SetInt("Sound", 1);
+		StartLevel();
+		EnemyAI enemy = Soldier(troop);
+		NavMeshAgent agent = enemy.GetComponent<NavMeshAgent>();
+		GameObject player = GameObject.Find("Player");
+		GameManager game = Find<GameManager>("Game Manager");
+
+		Host.Frames(30);
+		Assert.Equal(walk, enemy.animation.playing);
+		Assert.Equal(0.5f, agent.speed);
+		Host.Frames(40);
+		Assert.Equal(idle, enemy.animation.playing);
+		Assert.False(agent.enabled);
+		Assert.Equal(0.5f, Vector3.Distance(enemy.transform.position, enemy.WayPoint.position), 3);
+
+		player.transform.position = new Vector3(-5, 0, 0);
+		enemy.gameObject.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+		Assert.Same(enemy.alertSound, enemy.GetComponent<AudioSource>().lastPlayed);
+		Host.Frame();
+		Assert.True(agent.enabled && enemy.Spark.activeSelf);
+		Assert.Equal(1.2f, agent.speed);
+		Assert.Equal(player.transform.position, agent.destination);
+		Assert.Equal(run, enemy.animation.playing);
+		Assert.Equal(100 - 0.09f, game.health, 4);
+
+		player.transform.position = enemy.transform.position - new Vector3(0.3f, 0, 0);
+		Vector3 facing = player.transform.position - enemy.transform.position;
+		Host.Frame();
+		Assert.Equal(fire, enemy.animation.playing);
+		Assert.Equal(facing, enemy.transform.forward);
+		Assert.Equal(100 - 0.18f, game.health, 4);
+
+		player.transform.position = new Vector3(20, 0, 0);
+		enemy.gameObject.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
+		Host.Frame();
+		Assert.False(enemy.Spark.activeSelf);
+		Assert.Equal(0.5f, agent.speed);
+		Assert.Equal(enemy.WayPoint.position, agent.destination);
+		Assert.Equal(walk, enemy.animation.playing);
+
+		player.transform.position = enemy.transform.position + new Vector3(6, 0, 0);
+		Host.Frame();
+		Assert.True(enemy.Spark.activeSelf);
+		Assert.Equal(1.2f, agent.speed);
+		Assert.Equal(player.transform.position, agent.destination);
+		Assert.Equal(100 - 0.27f, game.health, 4);
 	}
 
 	[Fact]
