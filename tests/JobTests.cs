@@ -21,13 +21,6 @@ public class JobTests {
 		return Tuple.Create(name, build);
 	}
 
-	static T Make<T>(string name, string tag = "Untagged") where T : Component, new() {
-		GameObject o = new GameObject(name);
-		o.tag = tag;
-		o.AddComponent<AudioSource>();
-		return o.AddComponent<T>();
-	}
-
 	static T Find<T>(string name) where T : Component {
 		return GameObject.Find(name).GetComponent<T>();
 	}
@@ -44,59 +37,10 @@ public class JobTests {
 		return output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
 	}
 
-	static void MainMenu(){
-		new GameObject("MainMenu");
-		ButtonController menu = Make<ButtonController>("Canvas");
-		menu.btnMusic = Make<Toggle>("Music");
-		menu.btnSound = Make<Toggle>("Sound");
-		Make<MainMenuMusic>("MainMenuMusic");
-	}
-
-	static void LevelSelection(){
-		for(int i = 0; i < 4; i++){
-			GameObject button = new GameObject(i.ToString());
-			button.AddComponent<Button>();
-			button.AddComponent<ButtonController>();
-		}
-	}
-
-	static void Level(){
-		new GameObject("Game Manager").AddComponent<GameManager>();
-		MenuManager menus = new GameObject("MenuManager").AddComponent<MenuManager>();
-		menus.Menus = new GameObject[6];
-		string[] panels = { "PauseMenu", "GameOver", "LevelCompleted" };
-		for(int i = 3; i < 6; i++){
-			menus.Menus[i] = new GameObject(panels[i - 3]);
-			menus.Menus[i].SetActive(false);
-		}
-		Make<ButtonController>("Canvas");
-		GameObject player = new GameObject("Player");
-		player.tag = "Player";
-		player.layer = 8;
-		player.AddComponent<Collider>();
-		player.transform.position = new Vector3(100, 0, 0);
-	}
-
 	static void StartLevel(){
-		Host.Begin(Scene("MainMenu", MainMenu), Scene("Level", Level));
+		Host.Begin(Scene("MainMenu", Scenes.MainMenu), Scene("Level", Scenes.Level));
 		Application.LoadLevel("Level");
 		Host.Frame();
-	}
-
-	static EnemyAI Soldier(string troop){
-		EnemyAI enemy = Make<EnemyAI>(troop);
-		enemy.gameObject.AddComponent<NavMeshAgent>().stoppingDistance = 0.5f;
-		Animation animation = enemy.gameObject.AddComponent<Animation>();
-		foreach(string clip in "IDLE LookingAround_Squat Fire_standing Fire_Runing Walking MG_Looking_around_staying MG_OneHand_shooting_staying MG_Fire_run MG_Casual_walk".Split(' ')){
-			animation.AddClip(new AnimationClip(), clip);
-		}
-		enemy.Spark = new GameObject("Spark");
-		enemy.WayPoint = new GameObject("WayPoint").transform;
-		enemy.WayPoint.position = new Vector3(1, 0, 0);
-		enemy.Myself = enemy.transform;
-		enemy.Player = GameObject.Find("Player");
-		enemy.alertSound = new AudioClip();
-		return enemy;
 	}
 
 	/// <summary>
@@ -125,7 +69,7 @@ public class JobTests {
 
 	[Fact]
 	public void AwakeSetsDefaultsOnAFreshInstallOnly(){
-		Host.Begin(Scene("MainMenu", MainMenu));
+		Host.Begin(Scene("MainMenu", Scenes.MainMenu));
 		Assert.Equal(0, PlayerPrefs.GetInt("LevelNumber"));
 		Assert.Equal(2, PlayerPrefs.GetInt("LevelCompleted"));
 
@@ -140,7 +84,7 @@ public class JobTests {
 	[Fact]
 	public void LevelSelectionUnlocksButtonsBelowLevelCompletedAndLoadsTheChosenLevel(){
 		PlayerPrefs.SetInt("LevelCompleted", 3);
-		Host.Begin(Scene("LevelSelection", LevelSelection), Scene("MainMenu", MainMenu), Scene("LoadingScene 1", () => {}));
+		Host.Begin(Scene("LevelSelection", Scenes.LevelSelection), Scene("MainMenu", Scenes.MainMenu), Scene("LoadingScene 1", () => {}));
 		Assert.Equal(new[] { true, true, true, false }, Unlocked());
 
 		ButtonController level = Find<ButtonController>("2");
@@ -158,7 +102,7 @@ public class JobTests {
 	public void MainMenuTogglesShowAndSaveTheSettingsAndPlayOrStopTheMusic(){
 		PlayerPrefs.SetInt("Music", 1);
 		PlayerPrefs.SetInt("Sound", 1);
-		Host.Begin(Scene("MainMenu", MainMenu));
+		Host.Begin(Scene("MainMenu", Scenes.MainMenu));
 		ButtonController menu = Find<ButtonController>("Canvas");
 		Assert.True(menu.btnMusic.isOn && menu.btnSound.isOn);
 
@@ -174,7 +118,7 @@ public class JobTests {
 
 	[Fact]
 	public void MainMenuButtonsOpenTheStorePagesQuitOnEscapeAndPlayReachesTheLevelSelection(){
-		Host.Begin(Scene("MainMenu", MainMenu), Scene("LevelSelection", LevelSelection));
+		Host.Begin(Scene("MainMenu", Scenes.MainMenu), Scene("LevelSelection", Scenes.LevelSelection));
 		ButtonController menu = Find<ButtonController>("Canvas");
 		menu.ButtonControls("Rate");
 		Assert.Contains("details?id=", Host.openedURL);
@@ -222,7 +166,7 @@ public class JobTests {
 	[Fact]
 	public void EnemyFireRunsTheHealthOutAndOpensGameOver(){
 		StartLevel();
-		EnemyAI enemy = Soldier("Marine_Troop_Rifle");
+		EnemyAI enemy = Scenes.Soldier("Marine_Troop_Rifle");
 		Find<GameManager>("Game Manager").health = 0.5f;
 		enemy.gameObject.SendMessage("OnTriggerEnter", GameObject.Find("Player").GetComponent<Collider>());
 		Host.Frames(5);
@@ -238,7 +182,7 @@ public class JobTests {
 	public void EnemySoldierPatrolsHearsChasesAndFires(string troop, string walk, string idle, string run, string fire){
 		PlayerPrefs.SetInt("Sound", 1);
 		StartLevel();
-		EnemyAI enemy = Soldier(troop);
+		EnemyAI enemy = Scenes.Soldier(troop);
 		NavMeshAgent agent = enemy.GetComponent<NavMeshAgent>();
 		GameObject player = GameObject.Find("Player");
 		GameManager game = Find<GameManager>("Game Manager");
@@ -286,10 +230,9 @@ public class JobTests {
 
 	[Fact]
 	public void ClickSoundPlaysOnlyWhenSoundIsOn(){
-		Host.Begin(Scene("MainMenu", MainMenu));
+		Host.Begin(Scene("MainMenu", Scenes.MainMenu));
 		ButtonController menu = Find<ButtonController>("Canvas");
-		ButtonClick button = Make<ButtonClick>("Play");
-		menu.btnClick = button.btnClick = new AudioClip();
+		ButtonClick button = Find<ButtonClick>("Play");
 
 		foreach(int sound in new[] { 0, 1 }){
 			PlayerPrefs.SetInt("Sound", sound);
@@ -303,9 +246,9 @@ public class JobTests {
 
 	[Fact]
 	public void CameraHidesABuildingWhileTouchingItAndLeavesOtherTagsAlone(){
-		Host.Begin(Scene("Level", () => {}));
-		GameObject camera = Make<CameraControl>("Main Camera").gameObject;
-		Renderer building = Make<Renderer>("House", "Building"), tree = Make<Renderer>("Tree", "Tree");
+		Host.Begin(Scene("Level", Scenes.Level));
+		GameObject camera = GameObject.Find("Main Camera");
+		Renderer building = Find<Renderer>("Building"), tree = Scenes.Make<Renderer>("Tree", "Tree");
 
 		camera.SendMessage("OnCollisionEnter", new Collision { gameObject = building.gameObject });
 		camera.SendMessage("OnCollisionEnter", new Collision { gameObject = tree.gameObject });
@@ -318,7 +261,7 @@ public class JobTests {
 
 	[Fact]
 	public void AdsLoadShowAndSayWhenNoneIsReady(){
-		Host.Begin(Scene("Ads", () => Make<GoogleMobileAdsDemoScript>("Ads")));
+		Host.Begin(Scene("Ads", () => Scenes.Make<GoogleMobileAdsDemoScript>("Ads")));
 		GoogleMobileAdsDemoScript ads = Find<GoogleMobileAdsDemoScript>("Ads");
 		RewardBasedVideoAd.Instance.reward = new Reward { Type = "coins", Amount = 5 };
 
