@@ -206,7 +206,6 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		public AudioClip lastPlayed;
-		public float lastVolume;
 		public bool isPlaying { get; private set; }
 
 		public void Play(){
@@ -219,7 +218,6 @@ namespace UnityEngine {
 
 		public void PlayOneShot(AudioClip clip, float volume = 1f){
 			lastPlayed = clip;
-			lastVolume = volume;
 		}
 	}
 
