@@ -2,7 +2,6 @@
 // types and members that GoogleMobileAdsDemoScript calls. No ad is fetched or drawn: a load
 // always succeeds at once, and a show opens and closes the ad.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api {
 
@@ -22,24 +21,20 @@ namespace GoogleMobileAds.Api {
 		public double Amount;
 	}
 
+	/// <summary>
+	/// The stand-in service serves every request alike, so the builder keeps no targeting.
+	/// </summary>
 	public class AdRequest {
 		public const string TestDeviceSimulator = "SIMULATOR";
-		public readonly List<string> TestDevices = new List<string>(), Keywords = new List<string>();
-		public readonly Dictionary<string, string> Extras = new Dictionary<string, string>();
-		public Gender? Gender;
-		public DateTime? Birthday;
-		public bool? ChildDirected;
 
 		public class Builder {
-			readonly AdRequest request = new AdRequest();
-
-			public Builder AddTestDevice(string deviceId){ request.TestDevices.Add(deviceId); return this; }
-			public Builder AddKeyword(string keyword){ request.Keywords.Add(keyword); return this; }
-			public Builder SetGender(Gender gender){ request.Gender = gender; return this; }
-			public Builder SetBirthday(DateTime birthday){ request.Birthday = birthday; return this; }
-			public Builder TagForChildDirectedTreatment(bool tag){ request.ChildDirected = tag; return this; }
-			public Builder AddExtra(string key, string value){ request.Extras[key] = value; return this; }
-			public AdRequest Build(){ return request; }
+			public Builder AddTestDevice(string deviceId){ return this; }
+			public Builder AddKeyword(string keyword){ return this; }
+			public Builder SetGender(Gender gender){ return this; }
+			public Builder SetBirthday(DateTime birthday){ return this; }
+			public Builder TagForChildDirectedTreatment(bool tag){ return this; }
+			public Builder AddExtra(string key, string value){ return this; }
+			public AdRequest Build(){ return new AdRequest(); }
 		}
 	}
 
