@@ -71,14 +71,14 @@ public class ButtonController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// GetKey is true on every frame the key is held, so this repeats until the scene changes.
+		// GetKeyDown is true only on the frame the key goes down, so a held key acts once.
 		if (Application.loadedLevelName == "LevelSelection"){
-			if(true == Input.GetKey(KeyCode.Escape)){
+			if(true == Input.GetKeyDown(KeyCode.Escape)){
 				Application.LoadLevel("MainMenu");
 			}
 
 		} else if (Application.loadedLevelName == "MainMenu"){
-			if (true == Input.GetKey(KeyCode.Escape)){
+			if (true == Input.GetKeyDown(KeyCode.Escape)){
 				Application.Quit();
 			}
 		}

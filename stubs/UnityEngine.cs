@@ -163,8 +163,8 @@ namespace UnityEngine {
 	}
 
 	public static class Input {
-		public static bool GetKey(KeyCode key){
-			return Host.keys.Contains(key);
+		public static bool GetKeyDown(KeyCode key){
+			return Host.keys.Contains(key) && !Host.keysLastFrame.Contains(key);
 		}
 	}
 
@@ -315,6 +315,7 @@ namespace UnityEngine {
 	public static class Host {
 		public static float step = 1f / 60;
 		public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> keysLastFrame = new HashSet<KeyCode>();
 		public static bool quitAsked;
 		public static string openedURL;
 		internal static List<Tuple<string, Action>> scenes = new List<Tuple<string, Action>>();
@@ -329,6 +330,7 @@ namespace UnityEngine {
 		public static void Begin(params Tuple<string, Action>[] buildOrder){
 			scenes = buildOrder.ToList();
 			keys.Clear();
+			keysLastFrame.Clear();
 			quitAsked = false;
 			openedURL = null;
 			Time.timeScale = 1;
@@ -363,6 +365,7 @@ namespace UnityEngine {
 			foreach(var r in due){
 				Resume(r.Item1, r.Item2);
 			}
+			keysLastFrame = new HashSet<KeyCode>(keys);
 		}
 
 		public static void Frames(int count){

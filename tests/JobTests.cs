@@ -91,6 +91,7 @@ public class JobTests {
 		Host.keys.Add(KeyCode.Escape);
 		Host.Frames(2);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.False(Host.quitAsked);
 
 		level.LevelSetting(2);
 		Host.Frame();
