@@ -49,6 +49,9 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour {
     string adUnitId = "unexpected_platform";
     #endif
 
+    if (this.bannerView != null) {
+      this.bannerView.Destroy();
+    }
     // Create a smart banner at the top of the screen.
     this.bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
     // Register for ad events.
@@ -75,6 +78,9 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour {
     string adUnitId = "unexpected_platform";
     #endif
 
+    if (this.interstitial != null) {
+      this.interstitial.Destroy();
+    }
     // Create an interstitial.
     this.interstitial = new InterstitialAd(adUnitId);
     // Register for ad events.
@@ -120,7 +126,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour {
 
   public void ShowInterstitial()
   {
-    if (this.interstitial.IsLoaded()) {
+    if (this.interstitial != null && this.interstitial.IsLoaded()) {
       this.interstitial.Show();
     } else {
       MonoBehaviour.print("Interstitial is not ready yet.");

@@ -62,6 +62,10 @@ namespace GoogleMobileAds.Api {
 			if(OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
 		}
 
+		public void Destroy(){
+			loaded = false;
+		}
+
 		protected virtual void Play(){
 		}
 	}
