@@ -8,14 +8,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 Host.Begin(
-	Tuple.Create("MainMenu", (Action)Scenes.MainMenu),
-	Tuple.Create("LevelSelection", (Action)Scenes.LevelSelection),
-	Tuple.Create("LoadingScene 1", (Action)(() => {})),
-	Tuple.Create("Level 1", (Action)(() => {
+	Tuple.Create("MainMenu", Scenes.MainMenu),
+	Tuple.Create("LevelSelection", Scenes.LevelSelection),
+	Tuple.Create("LoadingScene 1", () => {}),
+	Tuple.Create("Level 1", () => {
 		Scenes.Level();
 		Scenes.Soldier("Marine_Troop_Rifle");
 		Scenes.Soldier("Marine_Troop_Gun", 4);
-	})),
+	}),
 	Tuple.Create("GoogleMobileAdsDemo", (Action)(() => Scenes.Make<GoogleMobileAdsDemoScript>("Ads"))));
 
 Say("Scene MainMenu: LevelNumber " + PlayerPrefs.GetInt("LevelNumber") + ", LevelCompleted " + PlayerPrefs.GetInt("LevelCompleted"));
